@@ -76,7 +76,7 @@ namespace PolyDist
 
         int BaudRate = 19200;
         int DataBit = 7;
-        Serial_Class.Parity Parity = Serial_Class.Parity.EVEN;
+        Serial_Class.Parity Parity = Serial_Class.Parity.even;
         Serial_Class.Stop StopBit;
 
         //Resourcefiles
@@ -119,7 +119,7 @@ namespace PolyDist
         {
             InitializeComponent();
 
-            MyRS232 = new Serial_Class(Serial_Class.ConnectionTypes.ConnectionSerial);
+            MyRS232 = new Serial_Class(Serial_Class.ConnectionTypes.RS232);
             formState = new FormState();
 
             Init();
@@ -155,7 +155,7 @@ namespace PolyDist
             String AppFolder;
             AppFolder = System.Windows.Forms.Application.ExecutablePath;
             // Strips the executable name, leaving its folder with a trailing backslash.
-            AppFolder = AppFolder.Substring(0, AppFolder.LastIndexOf(@"\"));
+            AppFolder = Path.GetDirectoryName(AppFolder);
             if (AppFolder.Substring(AppFolder.Length - 1, 1) != @"\") AppFolder += @"\";
 
             // Marker files next to the executable select the variant. "Small" hides sensors 3 and
@@ -538,62 +538,62 @@ namespace PolyDist
                 case 0:
                     BaudRate = 1200;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.NONE;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 1:
                     BaudRate = 9600;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.NONE;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 2:
                     BaudRate = 19200;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.NONE;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 3:
                     BaudRate = 1200;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.EVEN;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 4:
                     BaudRate = 2400;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.EVEN;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 5:
                     BaudRate = 4800;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.EVEN;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 6:
                     BaudRate = 9600;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.EVEN;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 7:
                     BaudRate = 19200;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.EVEN;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 8:
                     BaudRate = 38400;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.NONE;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 9:
                     BaudRate = 38400;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.EVEN;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 10:
                     BaudRate = 115200;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.NONE;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 11:
                     BaudRate = 115200;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.EVEN;
+                    Parity = Serial_Class.Parity.even;
                     break;
 
                 default:
@@ -1432,7 +1432,7 @@ namespace PolyDist
             }
         }
 
-        public void SetRef(Label lbDist, Button btClear, Button btSet, string ResultLine, int ID)
+        public void SetRef(Label lbDist, Button btClear, Button btSet, ref string ResultLine, int ID)
         {
             string Msg = "";
 

@@ -709,6 +709,7 @@ namespace Serial_IF2
         private void ThrowErr(string Msg)
         {
             string em = "NPort Error (IP: " + _IPAdr + " PortNr: " + _PortNo + " NPort Name: " + _IPName + ")\r\n" + Msg;
+            throw new Exception(em);
         }
         private bool _PortOpen = false;
         /// <summary>

@@ -34,7 +34,7 @@ namespace TerminalProgramm
         private int ActivePortSettings = 7;                     // Stores the level for COM-port settings
         private int BaudRate = 19200;                           // Stores the Baud rate for the current port-settings
         private int DataBit = 7;                                // Stores the number of data bits ...
-        private Serial_Class.Parity Parity = Serial_Class.Parity.Even; // Stores the parity setting ...
+        private Serial_Class.Parity Parity = Serial_Class.Parity.even; // Stores the parity setting ...
         #region Constants
         /// <summary>
         /// Constant for default active port-settings on startup of the program
@@ -56,7 +56,7 @@ namespace TerminalProgramm
         // IF-Frame  Class
         public Serial_Class MyRS232; // Object to handle serial communication via RS232
         public SaveFileDialog FileDialog;
-        private Serial_Class.Stop StopBit = Serial_Class.Stop.StopBit1; // Stores the stopbits ...
+        private Serial_Class.Stop StopBit = Serial_Class.Stop.stop_1; // Stores the stopbits ...
         /// <summary>
         /// Set after a successful InitializeComm; typed and button commands are ignored while
         /// false.
@@ -299,62 +299,62 @@ namespace TerminalProgramm
                 case 0:
                     BaudRate = 1200;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.None;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 1:
                     BaudRate = 9600;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.None;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 2:
                     BaudRate = 19200;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.None;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 3:
                     BaudRate = 1200;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.Even;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 4:
                     BaudRate = 2400;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.Even;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 5:
                     BaudRate = 4800;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.Even;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 6:
                     BaudRate = 9600;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.Even;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 7:
                     BaudRate = 19200;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.Even;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 8:
                     BaudRate = 38400;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.None;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 9:
                     BaudRate = 38400;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.Even;
+                    Parity = Serial_Class.Parity.even;
                     break;
                 case 10:
                     BaudRate = 115200;
                     DataBit = 8;
-                    Parity = Serial_Class.Parity.None;
+                    Parity = Serial_Class.Parity.none;
                     break;
                 case 11:
                     BaudRate = 115200;
                     DataBit = 7;
-                    Parity = Serial_Class.Parity.Even;
+                    Parity = Serial_Class.Parity.even;
                     break;
             }
         }
@@ -587,27 +587,27 @@ namespace TerminalProgramm
 
                 switch (Parity)
                 {
-                    case Serial_Class.Parity.Even:
+                    case Serial_Class.Parity.even:
                         sParity = "gerade";
                         break;
-                    case Serial_Class.Parity.Odd:
+                    case Serial_Class.Parity.odd:
                         sParity = "ungerade";
                         break;
-                    case Serial_Class.Parity.Mark:
-                    case Serial_Class.Parity.None:
-                    case Serial_Class.Parity.Space:
+                    case Serial_Class.Parity.mark:
+                    case Serial_Class.Parity.none:
+                    case Serial_Class.Parity.space:
                         sParity = "keine";
                         break;
                 }
                 switch (StopBit)
                 {
-                    case Serial_Class.Stop.StopBit1:
+                    case Serial_Class.Stop.stop_1:
                         sStop = "1";
                         break;
-                    case Serial_Class.Stop.StopBit15:
+                    case Serial_Class.Stop.stop_15:
                         sStop = "1.5";
                         break;
-                    case Serial_Class.Stop.StopBit2:
+                    case Serial_Class.Stop.stop_2:
                         sStop = "2";
                         break;
                 }

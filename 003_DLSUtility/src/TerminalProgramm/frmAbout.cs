@@ -1,0 +1,60 @@
+using System.Windows.Forms;
+
+namespace TerminalProgramm
+{
+    /// <summary>
+    /// About dialog with the program's title and version.
+    /// </summary>
+    public class frmAbout : Form
+    {
+        private Terminal RefMain;
+        private Label lbInfo;
+        private Button btOK;
+
+        public frmAbout()
+        {
+            InitializeComponent();
+        }
+
+        public void SetMain(Terminal FrmMain)
+        {
+            this.RefMain = FrmMain;
+            this.Text = Application.ProductName;
+            lbInfo.Text = RefMain.Text + "\r\n" + Application.ProductName + " Version " + Application.ProductVersion;
+        }
+
+        private void InitializeComponent()
+        {
+            this.lbInfo = new System.Windows.Forms.Label();
+            this.btOK = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // 
+            // lbInfo
+            // 
+            this.lbInfo.Location = new System.Drawing.Point(12, 12);
+            this.lbInfo.Name = "lbInfo";
+            this.lbInfo.Size = new System.Drawing.Size(266, 50);
+            // 
+            // btOK
+            // 
+            this.btOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btOK.Location = new System.Drawing.Point(203, 68);
+            this.btOK.Name = "btOK";
+            this.btOK.Size = new System.Drawing.Size(75, 24);
+            this.btOK.Text = "OK";
+            // 
+            // frmAbout
+            // 
+            this.AcceptButton = this.btOK;
+            this.ClientSize = new System.Drawing.Size(290, 102);
+            this.Controls.Add(this.lbInfo);
+            this.Controls.Add(this.btOK);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "frmAbout";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.ResumeLayout(false);
+        }
+    }
+}
