@@ -7,7 +7,7 @@
 //   ID=E255    module ID answers every measurement with error E255
 //   -u         the unaddressed kind: answers any s<N>... with an @ error line, and sn, sv,
 //              td / ts (stream) and c without an address; it measures the first module's value.
-// Modules not given stay silent.
+// Modules not given stay silent. Every command received is logged on stderr.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -95,6 +95,7 @@ static class SensorSim
 
     static void Handle(string cmd)
     {
+        Console.Error.WriteLine("SensorSim received: " + cmd);
         if (cmd == "c")
         {
             StopStream();
