@@ -23,6 +23,8 @@ class Module
     public int Serial;
     public int Readings;
     public int ReadingsAtLastQuery;
+    public bool Tracking;
+    public long TrackingSince;
 }
 
 static class SensorSim
@@ -32,9 +34,7 @@ static class SensorSim
     static readonly List<Module> Modules = new List<Module>();
     static bool Unaddressed;
     static Module Streaming;
-    static Module Tracking;
     static string StreamTag;
-    static long TrackingSince;
 
     static void Main(string[] args)
     {
@@ -87,18 +87,14 @@ static class SensorSim
         return Modules.Find(m => m.ID == id);
     }
 
-    static void StopStream()
-    {
-        Streaming = null;
-        Tracking = null;
-    }
 
     static void Handle(string cmd)
     {
         Console.Error.WriteLine("SensorSim received: " + cmd);
         if (cmd == "c")
         {
-            StopStream();
+            Streaming = null;
+            Modules.ForEach(m => m.Tracking = false);
             if (Unaddressed) Reply("?");
             return;
         }
@@ -128,15 +124,15 @@ static class SensorSim
                 Reply(g + "g" + Reading(mod));
                 break;
             case "q":
-                if (Tracking == mod)
-                    mod.Readings = (int)((Environment.TickCount - TrackingSince) / 100);
+                if (mod.Tracking)
+                    mod.Readings = (int)((Environment.TickCount - mod.TrackingSince) / 100);
                 bool isNew = mod.Readings != mod.ReadingsAtLastQuery;
                 mod.ReadingsAtLastQuery = mod.Readings;
                 Reply(g + "q" + Reading(mod) + "+" + (isNew ? "1" : "0"));
                 break;
             case "f+000":
-                Tracking = mod;
-                TrackingSince = Environment.TickCount;
+                mod.Tracking = true;
+                mod.TrackingSince = Environment.TickCount;
                 Reply(g + "?");
                 break;
             case "h":
@@ -145,7 +141,8 @@ static class SensorSim
                 Streaming = mod;
                 break;
             case "c":
-                if (Streaming == mod || Tracking == mod) StopStream();
+                if (Streaming == mod) Streaming = null;
+                mod.Tracking = false;
                 Reply(g + "?");
                 break;
             case "t":
