@@ -14,6 +14,7 @@ public sealed class SensorLine : IDisposable
 {
     public static readonly string RunDir = MakeRunDir();
     readonly Process socat;
+    string link;
     readonly StringBuilder commands = new StringBuilder();
     public readonly int Port;
 
@@ -53,6 +54,7 @@ public sealed class SensorLine : IDisposable
         string link = Path.Combine(RunDir, "COM" + comPort);
         File.Delete(link);
         SensorLine line = new SensorLine("PTY,link=" + link + ",raw,echo=0", modules, 0);
+        line.link = link;
         for (int i = 0; i < 500 && !File.Exists(link); i++) Thread.Sleep(10);
         return line;
     }
@@ -79,5 +81,6 @@ public sealed class SensorLine : IDisposable
     {
         if (!socat.HasExited) socat.Kill();
         socat.WaitForExit();
+        if (link != null) File.Delete(link);
     }
 }
