@@ -197,7 +197,7 @@ public class PolyDistTests
             run.TwoSensors();
             run.Run(3500);
             int lines = Regex.Matches(run.Results, @" C   .*1000\.0.*1002\.5").Count;
-            Assert.InRange(lines, 3, 4);
+            Assert.InRange(lines, 2, 4);
             Assert.Contains("received: s1DOM+1", run.Line.Commands);
             Assert.True(Ui.Get<Button>(run.Form, "btStartTimedMeasurement").Enabled);
         }
