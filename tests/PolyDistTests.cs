@@ -195,9 +195,12 @@ public class PolyDistTests
         using (PolyDistRun run = new PolyDistRun("1=1000.0 2=1002.5"))
         {
             run.TwoSensors();
-            run.Run(3500);
+            Ui.Get<NumericUpDown>(run.Form, "nUDSampleTime").UpButton();
+            Assert.Equal(2, run.Form.Cfg.SampleTime);
+            Assert.Equal("2", run.ConfigLines[3]);
+            run.Run(4500);
             int lines = Regex.Matches(run.Results, @" C   .*1000\.0.*1002\.5").Count;
-            Assert.InRange(lines, 2, 4);
+            Assert.InRange(lines, 1, 2);
             Assert.Contains("received: s1DOM+1", run.Line.Commands);
             Assert.True(Ui.Get<Button>(run.Form, "btStartTimedMeasurement").Enabled);
         }

@@ -1972,7 +1972,7 @@ namespace PolyDist
         {
             try
             {
-                int TmpValue = Convert.ToInt32(nUDSampleTime.Text);
+                int TmpValue = Convert.ToInt32(nUDSampleTime.Value);
                 if (!Startup)
                 {
                     Cfg.SampleTime = TmpValue;
