@@ -95,6 +95,11 @@ public class PolyDistTests
             run.Restart();
             Assert.True(run.Form.Cfg.Tracking);
             Assert.True(Ui.Get<CheckBox>(run.Form, "cbTracking").Checked);
+
+            // The Modell variant's defaults keep sensors 1 and 2 only.
+            run.Form.ProgramTyp = "Modell";
+            run.Form.Cfg.MeasDataInit();
+            Assert.Equal(new[] { true, true, false, false }, run.Form.Cfg.distInfos.Select(d => d.SensorEnabled).ToArray());
         }
     }
 
@@ -221,6 +226,14 @@ public class PolyDistTests
             Assert.Equal(4, Regex.Matches(File.ReadAllText(first), @" T   .*1000\.0.*1002\.5").Count);
             Assert.NotEqual(first, run.Form.Cfg.ResultFileFull);
             Assert.Contains(" T ", run.Results);
+
+            // Sensor 2, enabled once the run has started, is not tracking and has no new value
+            // (status 0); the new values of sensor 1 are still logged.
+            run.Form.sizeFileOff = true;
+            run.Form.Cfg.distInfos[1].SensorEnabled = false;
+            Ui.After(500, () => run.Form.Cfg.distInfos[1].SensorEnabled = true);
+            run.Run(2500);
+            Assert.InRange(Regex.Matches(run.Results, @" T   .*1000\.0     0\.0 +\d\d:\d\d:\d\d +0\.0 +0\.0").Count, 5, 30);
         }
     }
 
@@ -242,6 +255,15 @@ public class PolyDistTests
             Assert.Equal(System.Drawing.Color.Green, signal.BackColor);
             Assert.Contains("received: s1DO12", run.Line.Commands);
             Assert.Equal("5", run.ConfigLines[5]);
+
+            // Tracking checks the tolerance on the form's thread.
+            max.Value = 1;
+            Ui.Get<CheckBox>(run.Form, "cbTracking").Checked = true;
+            Control.CheckForIllegalCrossThreadCalls = true;
+            try { run.Run(1500); }
+            finally { Control.CheckForIllegalCrossThreadCalls = false; }
+            Assert.Equal(System.Drawing.Color.Red, signal.BackColor);
+            Assert.Equal(2, Regex.Matches(run.Line.Commands, "received: s1DO11").Count);
         }
     }
 
@@ -286,6 +308,18 @@ public class PolyDistTests
             Assert.Equal(150.0, run.Form.Cfg.distInfos[0].Offset);
             Assert.Equal(7, run.Form.lineEntries);
             Assert.False(run.Form.sizeFileOff);
+
+            // A limit that is not a number turns rotation off, as an empty one does.
+            foreach (string limit in new[] { "FileSize", "LineSize" })
+            {
+                Ui.Answering(form =>
+                {
+                    Ui.Get<CheckBox>(form, "cb" + limit).Checked = true;
+                    Ui.Get<TextBox>(form, limit == "FileSize" ? "tbFileSize" : "tbLineEntries").Text = "7x";
+                    Ui.Get<Button>(form, "btSet").PerformClick();
+                }, () => Ui.Get<MenuItem>(run.Form, "mnuCfg").PerformClick());
+                Assert.True(run.Form.sizeFileOff);
+            }
         }
     }
 

@@ -51,10 +51,10 @@ namespace PolyDist {
                         trackingSW = true;
                     }
                     // The new name carries the time to the second, so two rotations within one
-                    // second produce the same name, and the StreamWriter below overwrites that
-                    // file.
+                    // second produce the same name, and the StreamWriter below appends to that
+                    // file rather than overwrite it.
                     this.ResultFileFull = (((this.ResultFilePath + @"\") + this.ResultFileName) + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_sss")) + ".txt";
-                    StreamWriter writer = new StreamWriter(this.ResultFileFull);
+                    StreamWriter writer = new StreamWriter(this.ResultFileFull, true);
                     writer.WriteLine("                   Sensor1                       Sensor2                       Sensor3                       Sensor4");
                     writer.WriteLine("Type Date          Time        Dist     Ref      Time        Dist     Ref      Time        Dist     Ref      Time        Dist     Ref");
                     writer.Close();
@@ -68,7 +68,7 @@ namespace PolyDist {
                     trackingSW = true;
                 }
                 this.ResultFileFull = (((this.ResultFilePath + @"\") + this.ResultFileName) + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_sss")) + ".txt";
-                StreamWriter writer2 = new StreamWriter(this.ResultFileFull);
+                StreamWriter writer2 = new StreamWriter(this.ResultFileFull, true);
                 writer2.WriteLine("                   Sensor1                       Sensor2                       Sensor3                       Sensor4");
                 writer2.WriteLine("Type Date          Time        Dist     Ref      Time        Dist     Ref      Time        Dist     Ref      Time        Dist     Ref");
                 writer2.Close();
@@ -108,9 +108,7 @@ namespace PolyDist {
                     this.distInfos[j].DateTime = DateTime.Now;
                     this.distInfos[j].OutOfRange = false;
                 }
-                // This loop covers index 2 only, so in "Modell" the fourth sensor keeps its
-                // previous values.
-                for (int k = 2; k < 3; k++) {
+                for (int k = 2; k < 4; k++) {
                     this.distInfos[k].SensorEnabled = false;
                     this.distInfos[k].Dist = 0.0;
                     this.distInfos[k].RefOffset = 0.0;
@@ -129,57 +127,59 @@ namespace PolyDist {
             bool flag = false;
             if (File.Exists(this.CfgFileName)) {
                 TextReader reader = new StreamReader(this.CfgFileName);
-                // A file that is missing or carries any other version line is not parsed; the
-                // defaults are then applied and written back further down.
-                if (reader.ReadLine() == CfgFileVersion) {
-                    string name = Thread.CurrentThread.CurrentCulture.ToString();
-                    // Numbers and dates are parsed under de-CH, the same culture SaveConfigFile
-                    // writes them with, so the file reads back the same on a machine with a
-                    // different regional setting.
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-CH");
-                    this.ResultFileFull = reader.ReadLine();
-                    this.ResultFileName = reader.ReadLine();
-                    // Only the folder of the saved full name is kept; a new timestamped name is
-                    // built from it so that a restart never appends to the old result file.
-                    this.ResultFilePath = Path.GetDirectoryName(this.ResultFileFull);
-                    this.ResultFileFull = (((this.ResultFilePath + @"\") + this.ResultFileName) + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_sss")) + ".txt";
-                    // The lines must be read in exactly the order SaveConfigFile writes them; one
-                    // line added or moved on either side shifts every field after it.
-                    this.SampleTime = int.Parse(reader.ReadLine());
-                    this.Tracking = bool.Parse(reader.ReadLine());
-                    this.MaxDeltaValue = double.Parse(reader.ReadLine());
-                    this.RefMain.ActivePort = int.Parse(reader.ReadLine());
-                    for (int i = 0; i < 4; i++) {
-                        this.distInfos[i].SensorEnabled = bool.Parse(reader.ReadLine());
-                        this.distInfos[i].Dist = double.Parse(reader.ReadLine());
-                        this.distInfos[i].RefOffset = double.Parse(reader.ReadLine());
-                        this.distInfos[i].Offset = double.Parse(reader.ReadLine());
-                        this.distInfos[i].Inverse = bool.Parse(reader.ReadLine());
-                        this.distInfos[i].Result = reader.ReadLine();
-                        this.distInfos[i].Msg = reader.ReadLine();
-                        this.distInfos[i].DateTime = DateTime.Parse(reader.ReadLine());
-                        // A stored offset is snapped to one of the two positions: any nonzero
-                        // value becomes DLSA_Length (150.0), and zero stays front.
-                        if (this.distInfos[i].Offset != 0.0) {
-                            this.distInfos[i].Offset = DLSA_Length;
-                        } else {
-                            this.distInfos[i].Offset = 0.0;
+                string name = Thread.CurrentThread.CurrentCulture.ToString();
+                try {
+                    // A file that is missing or carries any other version line is not parsed; the
+                    // defaults are then applied and written back further down.
+                    if (reader.ReadLine() == CfgFileVersion) {
+                        // Numbers and dates are parsed under de-CH, the same culture SaveConfigFile
+                        // writes them with, so the file reads back the same on a machine with a
+                        // different regional setting.
+                        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-CH");
+                        this.ResultFileFull = reader.ReadLine();
+                        this.ResultFileName = reader.ReadLine();
+                        // Only the folder of the saved full name is kept; a new timestamped name is
+                        // built from it so that a restart never appends to the old result file.
+                        this.ResultFilePath = Path.GetDirectoryName(this.ResultFileFull);
+                        this.ResultFileFull = (((this.ResultFilePath + @"\") + this.ResultFileName) + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_sss")) + ".txt";
+                        // The lines must be read in exactly the order SaveConfigFile writes them; one
+                        // line added or moved on either side shifts every field after it.
+                        this.SampleTime = int.Parse(reader.ReadLine());
+                        this.Tracking = bool.Parse(reader.ReadLine());
+                        this.MaxDeltaValue = double.Parse(reader.ReadLine());
+                        this.RefMain.ActivePort = int.Parse(reader.ReadLine());
+                        for (int i = 0; i < 4; i++) {
+                            this.distInfos[i].SensorEnabled = bool.Parse(reader.ReadLine());
+                            this.distInfos[i].Dist = double.Parse(reader.ReadLine());
+                            this.distInfos[i].RefOffset = double.Parse(reader.ReadLine());
+                            this.distInfos[i].Offset = double.Parse(reader.ReadLine());
+                            this.distInfos[i].Inverse = bool.Parse(reader.ReadLine());
+                            this.distInfos[i].Result = reader.ReadLine();
+                            this.distInfos[i].Msg = reader.ReadLine();
+                            this.distInfos[i].DateTime = DateTime.Parse(reader.ReadLine());
+                            // A stored offset is snapped to one of the two positions: any nonzero
+                            // value becomes DLSA_Length (150.0), and zero stays front.
+                            if (this.distInfos[i].Offset != 0.0) {
+                                this.distInfos[i].Offset = DLSA_Length;
+                            } else {
+                                this.distInfos[i].Offset = 0.0;
+                            }
+                        }
+                        // The flag is set before the last two fields are read, so a parse failure on
+                        // them escapes as an exception instead of triggering the reset below.
+                        flag = true;
+                        this.RefMain.sizeFileKB = long.Parse(reader.ReadLine());
+                        this.RefMain.lineEntries = long.Parse(reader.ReadLine());
+                        // File rotation is turned on when either limit is nonzero; with both at zero
+                        // sizeFileOff keeps whatever value it already had.
+                        if ((this.RefMain.sizeFileKB != 0L) || (this.RefMain.lineEntries != 0L)) {
+                            this.RefMain.sizeFileOff = false;
                         }
                     }
-                    // The flag is set before the last two fields are read, so a parse failure on
-                    // them escapes as an exception instead of triggering the reset below, and the
-                    // thread culture remains de-CH.
-                    flag = true;
-                    this.RefMain.sizeFileKB = long.Parse(reader.ReadLine());
-                    this.RefMain.lineEntries = long.Parse(reader.ReadLine());
-                    // File rotation is turned on when either limit is nonzero; with both at zero
-                    // sizeFileOff keeps whatever value it already had.
-                    if ((this.RefMain.sizeFileKB != 0L) || (this.RefMain.lineEntries != 0L)) {
-                        this.RefMain.sizeFileOff = false;
-                    }
+                } finally {
                     Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+                    reader.Close();
                 }
-                reader.Close();
             }
             if (!flag) {
                 this.MeasDataInit();

@@ -144,12 +144,13 @@ namespace PolyDist
                 }
                 else
                 {
+                    long Limit;
                     if (this.cbFileSize.Checked)
                     {
-                        if (this.tbFileSize.Text != "")
+                        if (long.TryParse(this.tbFileSize.Text, out Limit))
                         {
                             RefMain.sizeFileOff = false;
-                            RefMain.sizeFileKB = long.Parse(this.tbFileSize.Text) * 1000L;
+                            RefMain.sizeFileKB = Limit * 1000L;
                             RefMain.lineEntries = 0L;
                             this.tbLineEntries.Text = "0";
                         }
@@ -162,10 +163,10 @@ namespace PolyDist
                     }
                     else
                     {
-                        if (this.tbLineEntries.Text != "")
+                        if (long.TryParse(this.tbLineEntries.Text, out Limit))
                         {
                             RefMain.sizeFileOff = false;
-                            RefMain.lineEntries = long.Parse(this.tbLineEntries.Text);
+                            RefMain.lineEntries = Limit;
                             RefMain.sizeFileKB = 0L;
                             this.tbFileSize.Text = "0";
                         }

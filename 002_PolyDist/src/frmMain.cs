@@ -690,9 +690,11 @@ namespace PolyDist
 
                 EnDisableMeasurementButtons(true);
             } 
-            catch (Exception)
+            catch (Exception exp)
             {
                 bt.Enabled = true;
+                EnDisableMeasurementButtons(true);
+                MessageBox.Show(exp.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -1291,7 +1293,9 @@ namespace PolyDist
                 {
                     if (Cfg.distInfos[i].SensorEnabled)
                     {
-                        GetDistTracking(i + 1, ref NewValue);
+                        bool SensorNewValue = false;
+                        GetDistTracking(i + 1, ref SensorNewValue);
+                        NewValue |= SensorNewValue;
                     }
                     Thread.Sleep(20);
                 }
@@ -1319,7 +1323,9 @@ namespace PolyDist
                     {
                         WriteResult(ref sw);
                     }
-                    CheckMaxDeltaDistance();
+                    // The check reads and sets form controls and pumps messages, so it runs on
+                    // the UI thread.
+                    this.Invoke(new MethodInvoker(CheckMaxDeltaDistance));
                 }
                 Thread.Sleep(20);
 
@@ -1633,7 +1639,7 @@ namespace PolyDist
                 }
                 else
                 {
-                    buf += "  " + (ResultLine[0] + space35).Substring(0, Points);
+                    buf += "  " + (ResultLine[i] + space35).Substring(0, Points);
                 }
             }
 
