@@ -382,15 +382,17 @@ namespace DLS_Utility
         }
         public static string loadObject(string file)
         {
-            FileStream str=new FileStream(file,FileMode.Open,FileAccess.Read,FileShare.Read);
-            
-            BinaryFormatter bf=new BinaryFormatter();
-            // Lets only System.String be deserialized. Any other type in the stream throws
-            // SerializationException, which LoadData catches and answers with the defaults.
-            bf.Binder = new StringOnlyBinder();
-            string s=(string)bf.Deserialize(str);
-            str.Close();
-            return s;
+            // The using block closes the file also when Deserialize throws.
+            using (FileStream str=new FileStream(file,FileMode.Open,FileAccess.Read,FileShare.Read))
+            {
+                BinaryFormatter bf=new BinaryFormatter();
+                // Lets only System.String be deserialized. Any other type in the stream throws
+                // SerializationException, which LoadData catches and answers with the defaults.
+                bf.Binder = new StringOnlyBinder();
+                string s=(string)bf.Deserialize(str);
+                str.Close();
+                return s;
+            }
         }
 
         private sealed class StringOnlyBinder : SerializationBinder

@@ -453,8 +453,11 @@ namespace TerminalProgramm
         {
             // Tell backround thread, that readput should be stoped
             speedReadOut = false;
-            speedQueue.Clear();
-            sampleAccumulator = 0;
+            lock (speedQueue)
+            {
+                speedQueue.Clear();
+                sampleAccumulator = 0;
+            }
             tmSpeedCalc.Stop();
             tbM_s.Text = "";
             // now close connection
@@ -557,9 +560,11 @@ namespace TerminalProgramm
                                 Disconnect();
                             }
 						}
-                        catch(Exception)
+                        catch(Exception ex)
                         { 
-                            MessageBox.Show("Remove power from sensor and try again", "Filestream error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            MessageBox.Show(ex.Message, "Filestream error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            // As on cancel, the session ends without a file to log to.
+                            Disconnect();
                         }
                     }
                 }
@@ -715,7 +720,8 @@ namespace TerminalProgramm
                     else
                     {
                         // With no reply at all the port stays open and the method still returns
-                        // true, so commands can still be sent by hand.
+                        // true, so commands can still be sent by hand with the addressed set.
+                        moduleConnected = false;
                         this.txtVerSerialNumber.Text = "no device found";
                         this.txtVerSWModule.Text = "no device found";
                         this.txtVerSWInterface.Text = "no device found";
@@ -841,8 +847,11 @@ namespace TerminalProgramm
                     WriteComm(sText);
                     AddInputHistoryLine(sText, false);
                     speedReadOut = false;
-                    speedQueue.Clear();
-                    sampleAccumulator = 0;
+                    lock (speedQueue)
+                    {
+                        speedQueue.Clear();
+                        sampleAccumulator = 0;
+                    }
                 }
                 else
                 {
@@ -865,8 +874,11 @@ namespace TerminalProgramm
                     WriteComm(sText);
                     AddInputHistoryLine(sText, false);
                     speedReadOut = false;
-                    speedQueue.Clear();
-                    sampleAccumulator = 0;
+                    lock (speedQueue)
+                    {
+                        speedQueue.Clear();
+                        sampleAccumulator = 0;
+                    }
                 }
                 else
                 {
@@ -889,19 +901,23 @@ namespace TerminalProgramm
 				// The file is opened in append mode and closed for every line, so each line is
 				// written out as soon as it is logged. This runs on the UI thread for sent
 				// commands and on the background thread for received lines.
-				tw = new StreamWriter(FileDialog.FileName, true);
-                if(cbTimeStamp.Checked)
-                { 
-                    newTime = DateTime.Now;
-                    // "/" and ":" in a custom format are replaced by the current culture's date
-                    // and time separators; ".fff" adds milliseconds.
-                    tw.WriteLine(newTime.ToString("yyyy/MM/dd HH:mm:ss.fff") + " " + sLine);
-                }
-                else
-                {
-                    tw.WriteLine(sLine);
-                }
-				tw.Close();
+				// The lock keeps the two threads from opening the file at the same time.
+				lock (obj)
+				{
+					tw = new StreamWriter(FileDialog.FileName, true);
+                    if(cbTimeStamp.Checked)
+                    { 
+                        newTime = DateTime.Now;
+                        // "/" and ":" in a custom format are replaced by the current culture's date
+                        // and time separators; ".fff" adds milliseconds.
+                        tw.WriteLine(newTime.ToString("yyyy/MM/dd HH:mm:ss.fff") + " " + sLine);
+                    }
+                    else
+                    {
+                        tw.WriteLine(sLine);
+                    }
+					tw.Close();
+				}
 			}
         }
         //delegate for thread safety
@@ -1213,8 +1229,14 @@ namespace TerminalProgramm
 
         private void Terminal_FormClosing_1(object sender, FormClosingEventArgs e)
         {
-            // Ends the background loop after its current pass.
+            // Ends the background loop after its current pass and waits for that pass to end
+            // before the port and the form go; pumping lets the lines it shows reach the list.
             systemRunning = false;
+            while (_SensorData.IsAlive)
+            {
+                Thread.Sleep(10);
+                Application.DoEvents();
+            }
             usrCmdEditor.Close();
             usrCmdEditor.Dispose();
             CloseComm();
@@ -1240,7 +1262,7 @@ namespace TerminalProgramm
                 }
                 else
                 {
-                    ActivePort = 1;
+                    ActivePort = -1;
                     Disconnect();
                 }
             }
@@ -1328,14 +1350,18 @@ namespace TerminalProgramm
             // The accumulator always equals the sum of the queued samples, so the mean needs no
             // loop. The queue holds at most 250 samples. Because the queue is non-empty after the
             // enqueue, the division never divides by zero. Samples 200, 210 and 190 give 600 / 3 =
-            // 200.
-            sampleAccumulator += newSample;
-            speedQueue.Enqueue(newSample);
-            if (speedQueue.Count > speedQueueSize)
+            // 200. The lock keeps the timer and the stop commands from clearing the queue
+            // meanwhile.
+            lock (speedQueue)
             {
-                sampleAccumulator -= speedQueue.Dequeue();
+                sampleAccumulator += newSample;
+                speedQueue.Enqueue(newSample);
+                if (speedQueue.Count > speedQueueSize)
+                {
+                    sampleAccumulator -= speedQueue.Dequeue();
+                }
+                Average = sampleAccumulator / speedQueue.Count;
             }
-            Average = sampleAccumulator / speedQueue.Count;
         }
 
         private void btSend_Click(object sender, EventArgs e)
@@ -1431,8 +1457,11 @@ namespace TerminalProgramm
             if (systemRunning == true && speedReadOut == true)
             {
                 SetText(this.tbM_s, (string.Format("{0:0.00}", this.Average)));
-                speedQueue.Clear();
-                sampleAccumulator = 0;
+                lock (speedQueue)
+                {
+                    speedQueue.Clear();
+                    sampleAccumulator = 0;
+                }
             }
         }
 
