@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Serial_IF;
 using Serial_IF2;
 using Xunit;
@@ -72,6 +73,13 @@ public class LibraryTests
         Assert.Equal(2, ring.GetString(out line, "\n"));
         Assert.Equal("ok", line);
         Assert.Equal(1, ring.Length());
+
+        // A write pointer that has wrapped to 0 ends the scan for a terminator.
+        Alt_CharBuffer wrapped = new Alt_CharBuffer(4);
+        foreach (char c in "abc") wrapped.Put((byte)c);
+        Task<bool> scan = Task.Run(() => wrapped.TestTerm("\n"));
+        Assert.True(scan.Wait(2000));
+        Assert.False(scan.Result);
     }
 
     [Fact]
@@ -106,6 +114,18 @@ public class LibraryTests
             serial.ClearBuffer();
             Assert.Equal(0, serial.Length());
             Assert.Equal(0, serial.GetString(out line, "\r\n"));
+        }
+        serial.Close();
+
+        // A closed connection opens again.
+        serial.Open("127.0.0.1", port);
+        using (TcpClient peer = listener.AcceptTcpClient())
+        {
+            serial.SendString("s1g", "\r\n");
+            byte[] received = new byte[5];
+            int count = 0;
+            while (count < 5) count += peer.GetStream().Read(received, count, 5 - count);
+            Assert.Equal("s1g\r\n", Encoding.ASCII.GetString(received));
         }
         serial.Close();
         serial.Dispose();

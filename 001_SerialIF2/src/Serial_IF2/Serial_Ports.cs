@@ -251,10 +251,6 @@ namespace Serial_IF2
             LI = Term.Length;
             while ((tempptrRD != ptrWR) && (!found))
             {
-                if (tempptrRD >= BufferSize)
-                {
-                    tempptrRD = 0;
-                }
                 tempString = tempString + Buffer[tempptrRD].ToString();
                 LI = Term.Length;
                 Lx = tempString.Length - LI;
@@ -271,7 +267,12 @@ namespace Serial_IF2
                 {
                     return true;
                 }
+                // Wrapped before the loop test, so a write pointer of 0 still ends the scan.
                 tempptrRD++;
+                if (tempptrRD >= BufferSize)
+                {
+                    tempptrRD = 0;
+                }
             }
 
             return false;
@@ -744,6 +745,7 @@ namespace Serial_IF2
             if (RxThread != null)
             {
                 RxThread.Abort();
+                RxThread.Join();
             }
             if (_InitDone)
             {
@@ -844,6 +846,7 @@ namespace Serial_IF2
                 // The receiver thread is stopped before the port is closed, so it never reads from
                 // a closed port ID.
                 RxThread.Abort();
+                RxThread.Join();
                 CheckErr(nsio_close(_PortID));
 
                 _PortOpen = false;

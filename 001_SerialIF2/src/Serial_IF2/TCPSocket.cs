@@ -50,12 +50,16 @@ namespace Serial_IF2
             return (true);
         }
 
+        /// <summary>
+        /// Closes the socket whether or not it is still connected. A closed socket cannot connect
+        /// again, so a new one is made for the next Open.
+        /// </summary>
         public void Close()
         {
-            if (_ComSocket.Connected)
-            {
-                _ComSocket.Close();
-            }
+            _ComSocket.Close();
+            _ComSocket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork,
+                                               System.Net.Sockets.SocketType.Stream,
+                                               System.Net.Sockets.ProtocolType.IP);
         }
 
         #endregion
