@@ -548,8 +548,7 @@ namespace Serial_IF2
             {
                 throw new Exception("Port Not open");
             }
-            int length = 1;
-            byte[] sendb = new byte[length];
+            byte[] sendb = new byte[1];
 
             sendb[0] = b;
             PortControl._serialPort.Write(sendb, 0, 1);
@@ -616,7 +615,7 @@ namespace Serial_IF2
         [DllImport("IPSerial.dll")]
         public static extern int nsio_open(string server_ip, int port_index, int timeout);
         [DllImport("IPSerial.dll")]
-        public static extern int nsio_close(int Integer);
+        public static extern int nsio_close(int port_id);
         [DllImport("IPSerial.dll")]
         public static extern int nsio_ioctl(int port_id, int baud, int mode);
         [DllImport("IPSerial.dll")]
