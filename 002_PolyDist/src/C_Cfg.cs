@@ -124,7 +124,7 @@ namespace PolyDist {
         }
 
         public void ReadConfigFile() {
-            bool flag = false;
+            bool configRead = false;
             if (File.Exists(this.CfgFileName)) {
                 TextReader reader = new StreamReader(this.CfgFileName);
                 string name = Thread.CurrentThread.CurrentCulture.ToString();
@@ -165,9 +165,9 @@ namespace PolyDist {
                                 this.distInfos[i].Offset = 0.0;
                             }
                         }
-                        // The flag is set before the last two fields are read, so a parse failure on
-                        // them escapes as an exception instead of triggering the reset below.
-                        flag = true;
+                        // configRead is set before the last two fields are read, so a parse failure
+                        // on them escapes as an exception instead of triggering the reset below.
+                        configRead = true;
                         this.RefMain.sizeFileKB = long.Parse(reader.ReadLine());
                         this.RefMain.lineEntries = long.Parse(reader.ReadLine());
                         // File rotation is turned on when either limit is nonzero; with both at zero
@@ -181,7 +181,7 @@ namespace PolyDist {
                     reader.Close();
                 }
             }
-            if (!flag) {
+            if (!configRead) {
                 this.MeasDataInit();
                 this.SaveConfigFile();
             }

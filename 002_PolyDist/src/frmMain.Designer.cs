@@ -179,7 +179,7 @@ namespace PolyDist
             0,
             0,
             65536});
-            this.nUDSampleTime.ValueChanged += new System.EventHandler(this.nUDnUDSampleTime);
+            this.nUDSampleTime.ValueChanged += new System.EventHandler(this.nUDSampleTime_ValueChanged);
             // 
             // Label2
             // 

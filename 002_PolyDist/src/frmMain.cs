@@ -1059,7 +1059,7 @@ namespace PolyDist
             double Min = Double.MaxValue;
             double Max = Double.MinValue;
             bool TolOK = true;
-            int i2 = 0;
+            int NrOfEnabled = 0;
             bool RestartMeas = false;
 
             if (Cfg.MaxDeltaValue == 0)
@@ -1069,7 +1069,7 @@ namespace PolyDist
             {
                 if (Cfg.distInfos[i].SensorEnabled)
                 {
-                    i2 += 1;
+                    NrOfEnabled += 1;
                     try
                     {
                         if (Cfg.distInfos[i].Dist - Cfg.distInfos[i].RefOffset > Max)
@@ -1096,7 +1096,7 @@ namespace PolyDist
             }
 
 
-            if (i2 < 2 | (Max - Min) > Cfg.MaxDeltaValue)
+            if (NrOfEnabled < 2 | (Max - Min) > Cfg.MaxDeltaValue)
             {
                 TolOK = false;
             }
@@ -1129,7 +1129,7 @@ namespace PolyDist
 
         private void CheckMaxDistance1(int ID, ref System.Windows.Forms.Label lbResult)
         {
-            if ((Cfg.MaxDeltaValue != 0) & Math.Abs((double)Cfg.distInfos[ID - 1].Dist - Cfg.distInfos[ID - 1].RefOffset) < (Cfg.MaxDeltaValue))
+            if ((Cfg.MaxDeltaValue != 0) & Math.Abs(Cfg.distInfos[ID - 1].Dist - Cfg.distInfos[ID - 1].RefOffset) < (Cfg.MaxDeltaValue))
             {
                 Cfg.distInfos[ID - 1].OutOfRange = false;
                 lbResult.ForeColor = System.Drawing.Color.Black;
@@ -1140,21 +1140,21 @@ namespace PolyDist
                 lbResult.ForeColor = System.Drawing.Color.Red;
             }
 
-            bool Dist1Dist2_OutOfRange = true;
+            bool NoneOutOfRange = true;
             for (int i = 0; i <= 3; i++)
             {
                 if (Cfg.distInfos[i].OutOfRange)
                 {
-                    Dist1Dist2_OutOfRange = false;
+                    NoneOutOfRange = false;
                     break;
                 }
             }
 
-            if (Dist1Dist2_OutOfRange & !tbSignal.BackColor.Equals(System.Drawing.Color.Green))
+            if (NoneOutOfRange & !tbSignal.BackColor.Equals(System.Drawing.Color.Green))
             {
                 tbSignal.BackColor = System.Drawing.Color.Green;
             }
-            if (!Dist1Dist2_OutOfRange & !tbSignal.BackColor.Equals(System.Drawing.Color.Red))
+            if (!NoneOutOfRange & !tbSignal.BackColor.Equals(System.Drawing.Color.Red))
             {
                 tbSignal.BackColor = System.Drawing.Color.Red;
             }
@@ -1543,7 +1543,7 @@ namespace PolyDist
         /// </summary>
         private void UpdateDisplayConfig()
         {
-            bool Dummy;
+            bool RefOffsetIsNull;
             bool Startup_bak = Startup;
             Startup = true;
 
@@ -1579,18 +1579,18 @@ namespace PolyDist
             gbSensor[2].lbInverted.Visible = Cfg.distInfos[2].Inverse;
             gbSensor[3].lbInverted.Visible = Cfg.distInfos[3].Inverse;
             
-            Dummy = Cfg.distInfos[0].RefOffset == 0;
-            gbSensor[0].btSetRef.Enabled = Dummy;
-            gbSensor[0].btClrRef.Enabled = !Dummy;
-            Dummy = Cfg.distInfos[1].RefOffset == 0;
-            gbSensor[1].btSetRef.Enabled = Dummy;
-            gbSensor[1].btClrRef.Enabled = !Dummy;
-            Dummy = Cfg.distInfos[2].RefOffset == 0;
-            gbSensor[2].btSetRef.Enabled = Dummy;
-            gbSensor[2].btClrRef.Enabled = !Dummy;
-            Dummy = Cfg.distInfos[3].RefOffset == 0;
-            gbSensor[3].btSetRef.Enabled = Dummy;
-            gbSensor[3].btClrRef.Enabled = !Dummy;
+            RefOffsetIsNull = Cfg.distInfos[0].RefOffset == 0;
+            gbSensor[0].btSetRef.Enabled = RefOffsetIsNull;
+            gbSensor[0].btClrRef.Enabled = !RefOffsetIsNull;
+            RefOffsetIsNull = Cfg.distInfos[1].RefOffset == 0;
+            gbSensor[1].btSetRef.Enabled = RefOffsetIsNull;
+            gbSensor[1].btClrRef.Enabled = !RefOffsetIsNull;
+            RefOffsetIsNull = Cfg.distInfos[2].RefOffset == 0;
+            gbSensor[2].btSetRef.Enabled = RefOffsetIsNull;
+            gbSensor[2].btClrRef.Enabled = !RefOffsetIsNull;
+            RefOffsetIsNull = Cfg.distInfos[3].RefOffset == 0;
+            gbSensor[3].btSetRef.Enabled = RefOffsetIsNull;
+            gbSensor[3].btClrRef.Enabled = !RefOffsetIsNull;
 
             Startup = Startup_bak;
         }
@@ -1782,7 +1782,7 @@ namespace PolyDist
             }
             else
             {
-                if ((double)Cfg.MaxDeltaValue != (double)nudMaxDeltaDistance.Value)
+                if (Cfg.MaxDeltaValue != (double)nudMaxDeltaDistance.Value)
                 {
                     Cfg.MaxDeltaValue = (double)nudMaxDeltaDistance.Value;
                     if (nudMaxDeltaDistance.Value == 0)
@@ -1974,7 +1974,7 @@ namespace PolyDist
             }
         }
 
-        private void nUDnUDSampleTime(object sender, EventArgs e)
+        private void nUDSampleTime_ValueChanged(object sender, EventArgs e)
         {
             try
             {
