@@ -22,13 +22,13 @@ namespace DLS_Utility
         private System.Windows.Forms.TextBox  tBUsrCmd;
         private string sSaveString;
         private System.Windows.Forms.Label label3;
-        private int    _ModulD;
+        private int    _ModuleID;
 
         private System.ComponentModel.Container components = null;
 
         public UserCommandsEditor(int id)
         {
-            _ModulD = id;
+            _ModuleID = id;
 
             InitializeComponent();
             try
@@ -291,7 +291,7 @@ namespace DLS_Utility
             {   //=========================
                 // default data
                 //=========================
-                string	prefix= _ModulD.ToString();
+                string	prefix= _ModuleID.ToString();
                 // Fallback when the file is missing or unreadable: six named commands, then twelve
                 // empty fields so all ten slots parse. Every field ends in \x07, so the string
                 // holds 20 terminators, a name and a command per slot.

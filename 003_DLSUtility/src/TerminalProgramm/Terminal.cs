@@ -26,12 +26,12 @@ namespace TerminalProgramm
         private bool moduleConnected = false;
 
         //Port-Settings
-        private int ActivePort = 1;                             // Stores the active COM port, default is COM1
+        private int ActivePort = DefActivePort;                 // Stores the active COM port, default is COM1
         /// <summary>
         /// Index into the cbPortSettings items and SetPortSettings cases. The default 7 is 19200
         /// baud, 7 data bits, even parity.
         /// </summary>
-        private int ActivePortSettings = 7;                     // Stores the level for COM-port settings
+        private int ActivePortSettings = DefActivePortSettings; // Stores the level for COM-port settings
         private int BaudRate = 19200;                           // Stores the Baud rate for the current port-settings
         private int DataBit = 7;                                // Stores the number of data bits ...
         private Serial_Class.Parity Parity = Serial_Class.Parity.even; // Stores the parity setting ...
@@ -115,7 +115,7 @@ namespace TerminalProgramm
         {
             InitializeComponent();
             MyRS232 = new Serial_Class(Serial_Class.ConnectionTypes.RS232);
-            usrCmdEditor = new DLS_Utility.UserCommandsEditor(0);
+            usrCmdEditor = new DLS_Utility.UserCommandsEditor(DefModuleID);
             usrCmdEditor.Init();
             #region command line arg
             String sLang = "";
@@ -234,9 +234,7 @@ namespace TerminalProgramm
                     // speedQueue and the other fields Disconnect touches are created above this
                     // block.
                     this.cbPort.SelectedIndex = 0;
-                    sCurLang = this.cbPort.Text;
-                    sCurLang = sCurLang.Substring(3);
-                    ActivePort = Int32.Parse(sCurLang);
+                    ActivePort = Int32.Parse(this.cbPort.Text.Substring(3));
                 }
                 else
                 {
@@ -1227,7 +1225,7 @@ namespace TerminalProgramm
             
         }
 
-        private void Terminal_FormClosing_1(object sender, FormClosingEventArgs e)
+        private void Terminal_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Ends the background loop after its current pass and waits for that pass to end
             // before the port and the form go; pumping lets the lines it shows reach the list.
@@ -1324,9 +1322,9 @@ namespace TerminalProgramm
                             // Lines are divided by elapsed seconds. For example, 50 lines over
                             // 2,500,000 ticks at a Frequency of 10,000,000 is 0.25 s, giving 200
                             // measurements per second.
-                            nMeasurement = (iReceivedMeas) / (((double)lElapsedTS) / ((double)lTicksPerSec));
+                            nMeasurement = (iReceivedMeas) / (((double)lElapsedTS) / lTicksPerSec);
                             ComputeAverage(nMeasurement);
-                            iReceivedMeas = 0; ;
+                            iReceivedMeas = 0;
                         }
                         sw.Reset();
                         sw.Start();
@@ -2207,7 +2205,7 @@ namespace TerminalProgramm
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "Terminal";
             this.Text = "Terminal Program Dormevo";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Terminal_FormClosing_1);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Terminal_FormClosing);
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pbDormevo)).EndInit();
