@@ -12,9 +12,9 @@ set -e
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 NAME=$1; shift
 case $NAME in
-    polydist) EXE=$ROOT/002_PolyDist/bin/Debug/net48/PolyDist.exe; DEFAULT="1=1000.0 2=1002.5" ;;
-    terminal) EXE=$ROOT/003_DLSUtility/bin/Debug/net48/DLSUtility.exe; DEFAULT="0=1234.5 1=2000.0" ;;
-    example) EXE=$ROOT/001_SerialIF2/example/bin/Debug/net48/SerialIFExample.exe; DEFAULT="1=1000.0 2=1002.5" ;;
+    polydist) EXE=$ROOT/PolyDist/bin/Debug/net48/PolyDist.exe; DEFAULT="1=1000.0 2=1002.5" ;;
+    terminal) EXE=$ROOT/DLSUtility/bin/Debug/net48/DLSUtility.exe; DEFAULT="0=1234.5 1=2000.0" ;;
+    example) EXE=$ROOT/Serial_IF/example/bin/Debug/net48/SerialIFExample.exe; DEFAULT="1=1000.0 2=1002.5" ;;
     *) echo "usage: $0 polydist|terminal|example [MODULE ...] [-- PROGRAM ARGUMENTS]"; exit 2 ;;
 esac
 MODULES=""
